@@ -67,6 +67,8 @@ namespace UnityEngine
             Input.keyPressed = KeyCode.None;
         }
 
+        static GameObject[] Roots => objects.Where(g => g.transform.parent == null).ToArray();
+
         static void Load()
         {
             objects.Clear();
@@ -76,7 +78,7 @@ namespace UnityEngine
             scenes[sceneToLoad]();
             building = false;
             sceneToLoad = null;
-            foreach (var obj in objects.ToArray()) Awaken(obj);
+            foreach (var obj in Roots) Awaken(obj);
         }
 
         // Awake runs once, when an object is first active; a scene's objects wait until it is built.
@@ -161,7 +163,7 @@ namespace UnityEngine
         // The renderer's stand-in: each shown object under its parent, with what it shows.
         public static void Show(TextWriter writer)
         {
-            foreach (var obj in objects.Where(g => g.transform.parent == null)) Show(writer, obj, "");
+            foreach (var obj in Roots) Show(writer, obj, "");
         }
 
         static void Show(TextWriter writer, GameObject obj, string indent)
