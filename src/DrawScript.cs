@@ -76,6 +76,7 @@ public class DrawScript : MonoBehaviour
         }
         else
         {
+            isDrawing = false;
             curLineRenderer = null;
         }
     }

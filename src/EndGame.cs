@@ -69,9 +69,12 @@ public class EndGame : MonoBehaviour
     {
         Time.timeScale = 0;
         pauseCanvas.enabled = true;
+        pauseQuitButton.onClick.RemoveAllListeners();
         pauseQuitButton.onClick.AddListener(End);
+        returnButton.onClick.RemoveAllListeners();
         returnButton.onClick.AddListener(ContinueGame);
         drawObject.SetActive(false);
+        pauseGalleryButton.onClick.RemoveAllListeners();
         pauseGalleryButton.onClick.AddListener(PauseGalleryButton);
     }
 
@@ -102,6 +105,7 @@ public class EndGame : MonoBehaviour
         pauseCanvas.enabled = false;
         galleryCanvas.enabled = true;
         galleryCanvas.gameObject.GetComponent<GalleryController>().CreateGallery();
+        closeGalleryButton.onClick.RemoveAllListeners();
         closeGalleryButton.onClick.AddListener(CloseGalleryButton);
     }
 

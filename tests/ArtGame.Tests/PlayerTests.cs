@@ -113,7 +113,7 @@ public class PlayerTests
         Play();
         Run("down 300 300", "drag 400 300", "up");
         Assert.Empty(Children("Strokes"));
-        Run("down 800 500", "drag 850 520", "drag 850 520", "drag 900 560", "up");
+        Run("down 800 500", "drag 850 520", "drag 850 520", "drag 900 560", "up", "wait 1");
         var line = Assert.Single(Children("Strokes")).GetComponent<LineRenderer>();
         Assert.Equal(4, line.positionCount);
         var draw = Find<DrawScript>("Draw");
@@ -309,7 +309,10 @@ public class PlayerTests
     {
         Play();
         for (int i = 0; i < 10; i++) Run("press SubmitButton");
-        Run("key Escape", "press PauseGalleryButton");
+        Run("key Escape", "key Escape", "key Escape");
+        Find<Button>("PauseGalleryButton").onClick.Invoke();
+        // Destroy waits for the frame's end, so building the gallery twice in one click would leave twenty images.
+        Assert.Equal(10, Children("GalleryContent").Length);
         var images = Children("GalleryContent");
         Assert.Equal(Game.arts.Select(a => a.Texture), images.Select(i => i.GetComponent<Image>().sprite));
         Assert.All(images, i => Assert.True(i.GetComponent<Image>().enabled));
