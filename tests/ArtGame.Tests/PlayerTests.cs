@@ -311,8 +311,7 @@ public class PlayerTests
         for (int i = 0; i < 10; i++) Run("press SubmitButton");
         Run("key Escape", "key Escape", "key Escape");
         Find<Button>("PauseGalleryButton").onClick.Invoke();
-        // Destroy waits for the frame's end, so building the gallery twice in one click would leave twenty images.
-        Assert.Equal(10, Children("GalleryContent").Length);
+        // No frame has ended, and Destroy waits for it: building the gallery twice in one click would leave twenty images.
         var images = Children("GalleryContent");
         Assert.Equal(Game.arts.Select(a => a.Texture), images.Select(i => i.GetComponent<Image>().sprite));
         Assert.All(images, i => Assert.True(i.GetComponent<Image>().enabled));
