@@ -49,8 +49,7 @@ public class Card : MonoBehaviour
 
     private void Awake()
     {
-        GameObject tempObj = GameObject.Find("MiniGameManager");
-        manager = tempObj.GetComponent<MiniGameManager>();
+        manager = GameObject.Find("MiniGameManager").GetComponent<MiniGameManager>();
         spriteRenderer = GetComponent<SpriteRenderer>();
     }
 }

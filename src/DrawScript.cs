@@ -25,8 +25,8 @@ public class DrawScript : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        canvasXOffset = canvas.transform.parent.transform.localPosition.x;
-        canvasYOffset = canvas.transform.parent.transform.localPosition.y;
+        canvasXOffset = canvas.transform.parent.localPosition.x;
+        canvasYOffset = canvas.transform.parent.localPosition.y;
         
     }
 

@@ -15,7 +15,7 @@ public class FinishButton : MonoBehaviour
     private SpriteRenderer sr;
     void Start()
     {
-        finishButton.GetComponent<Button>().onClick.AddListener(TaskOnClick);
+        finishButton.onClick.AddListener(TaskOnClick);
     }
 
     void TaskOnClick()

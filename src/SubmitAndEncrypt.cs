@@ -47,8 +47,7 @@ public class SubmitAndEncrypt : MonoBehaviour
         spriteSize = new Rect(0, 0, painting2DTexture.width, painting2DTexture.height);
         artSprite = Sprite.Create(painting2DTexture, spriteSize, new Vector2(0.5f, 0.5f), 100);
         // Make art object to encrypt
-        Art a = new Art(artSprite, draw.GetComponent<DrawScript>().numStrokes, draw.GetComponent<DrawScript>().numColors, draw.GetComponent<DrawScript>().timeSpent, 0);
-        _gameManager.EncryptingArt = a;
+        _gameManager.EncryptingArt = new Art(artSprite, draw.GetComponent<DrawScript>().numStrokes, draw.GetComponent<DrawScript>().numColors, draw.GetComponent<DrawScript>().timeSpent, 0);
 
         // Clear up strokes for next drawing
         foreach (Transform s in strokes.transform)
