@@ -119,13 +119,13 @@ public class DrawScript : MonoBehaviour
     }
     bool InsideX(Vector2 mp)
     {
-        float sizeX = canvas.transform.localScale.x / 2;
-        float backABitX = (canvas.transform.localScale.x / 2) *-1;
-        sizeX += canvasXOffset;
-        backABitX += canvasXOffset;
-        sizeX -= .25f;
-        backABitX += .25f;
-        if (mp.x > backABitX && mp.x < sizeX)
+        float maxX = canvas.transform.localScale.x / 2;
+        float minX = (canvas.transform.localScale.x / 2) *-1;
+        maxX += canvasXOffset;
+        minX += canvasXOffset;
+        maxX -= .25f;
+        minX += .25f;
+        if (mp.x > minX && mp.x < maxX)
         {
             return true;
         }
@@ -133,13 +133,13 @@ public class DrawScript : MonoBehaviour
     }
     bool InsideY(Vector2 mp)
     {
-        float sizeY = canvas.transform.localScale.y / 2;
-        float backAbitY = (canvas.transform.localScale.y / 2) *-1;
-        sizeY += canvasYOffset;
-        backAbitY += canvasYOffset;
-        sizeY -= .25f;
-        backAbitY += .25f;
-        if (mp.y > backAbitY && mp.y < sizeY)
+        float maxY = canvas.transform.localScale.y / 2;
+        float minY = (canvas.transform.localScale.y / 2) *-1;
+        maxY += canvasYOffset;
+        minY += canvasYOffset;
+        maxY -= .25f;
+        minY += .25f;
+        if (mp.y > minY && mp.y < maxY)
         {
             return true;
         }

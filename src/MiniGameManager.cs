@@ -45,14 +45,14 @@ public class MiniGameManager : MonoBehaviour
         int length = faceIndexes.Count;
         float row = 2.3f;
         float x = -6.2f;
-        for(int faceIndex = 0; faceIndex < 8; faceIndex++)
+        for(int cardIndex = 0; cardIndex < length; cardIndex++)
         {
             var tempObj = Instantiate(card, new Vector3(x, row, 0f), Quaternion.identity);
             tempObj.SetActive(true);
             cardList.Add(tempObj);
             tempObj.transform.parent = encryptCanvas.transform;
             x += 4f;
-            if (faceIndex == (length / 2) - 1)
+            if (cardIndex == (length / 2) - 1)
             {
                 row = -2.3f;
                 x = -6.2f;
@@ -100,11 +100,11 @@ public class MiniGameManager : MonoBehaviour
     {
         if (visibleCards.Count >= 2)
         {
-            var firstCard = visibleCards[0].faceIndex;
-            var secondCard = visibleCards[1].faceIndex;
+            var firstFace = visibleCards[0].faceIndex;
+            var secondFace = visibleCards[1].faceIndex;
             
             
-            if (firstCard == secondCard)
+            if (firstFace == secondFace)
             {
                 sfx.Play();
                 foreach (var card in visibleCards)

@@ -78,10 +78,10 @@ public class UiManager : MonoBehaviour
         // Shift box positions down
         for (int i = 0; i < eventPanels.Count; i++)
         {
-            RectTransform reboundRectTransform = eventPanels[i].GetComponent<RectTransform>();
-            Vector3 currPos = reboundRectTransform.localPosition;
+            RectTransform panelRectTransform = eventPanels[i].GetComponent<RectTransform>();
+            Vector3 currPos = panelRectTransform.localPosition;
             currPos = new Vector3(currPos.x, currPos.y - 205, 0);
-            reboundRectTransform.localPosition = currPos;
+            panelRectTransform.localPosition = currPos;
         }
 
         eventPanels.Add(eventPanel);
